@@ -12,7 +12,7 @@ namespace App.Updater
         /// DllImport needs a compile-time constant, so this repeats FilePathHelper.Boot_Dll. Change
         /// both together.
         /// </summary>
-        private const string boot_dll = @"FlashDisk\GTC\boot.dll";
+        private const string boot_dll = @"\FlashDisk\GTC\boot.dll";
         #region 外部引用
         /// <summary>
         /// LPStr marshals strings as single-byte ANSI text.

@@ -6,17 +6,17 @@ namespace App.Updater
     public class FilePathHelper
     {
         /// <summary>
-        /// Only FlashDisk and the two old paths start with a backslash. The others are relative.
+        /// The device paths are rooted, starting with a backslash; the names below them are relative.
         /// </summary>
         public static readonly string FlashDisk = "\\FlashDisk";
         /// <summary>
         /// Boot.Dll文件路径
         /// </summary>
-        public static readonly string Boot_Dll = @"FlashDisk\GTC\boot.dll";
+        public static readonly string Boot_Dll = @"\FlashDisk\GTC\boot.dll";
         /// <summary>
         ///  Boot.Data文件路径
         /// </summary>
-        public static readonly string Boot_Data = @"FlashDisk\GTC\boot.data";
+        public static readonly string Boot_Data = @"\FlashDisk\GTC\boot.data";
         public static readonly string UpdateLog = "UpdateLog";
         /// <summary>
         /// Evaluates to "UpdateLog\UpdateLog.ini". Static initializers run in textual order, so
@@ -26,7 +26,7 @@ namespace App.Updater
         /// <summary>
         /// Startup
         /// </summary>
-        public static readonly string StartupPath = @"FlashDisk\StartUp";
+        public static readonly string StartupPath = @"\FlashDisk\StartUp";
 
         /// <summary>
         /// logo

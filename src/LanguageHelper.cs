@@ -32,7 +32,7 @@ namespace App.Updater
 					Log.WriteLine("Program", "Update Language...");
 					Splash.Entity.ShowMessage(Resources.GetString("Update_Language"));
 
-					RegistryKey langRegKey = Registry.CurrentUser.OpenSubKey(@"\MUI", true);
+					RegistryKey langRegKey = Registry.CurrentUser.OpenSubKey("MUI", true);
 
 					int origLang = (int)langRegKey.GetValue("CurLang");
 					int lang = new CultureInfo(language).LCID;

@@ -122,7 +122,7 @@ namespace App.Updater
 					// 3. 结果中不显示消息框
 					parameters.Add("ShowResult=False");
 					// 4. 不需要确认
-					parameters.Add("NeedComfirm=False");
+					parameters.Add("NeedConfirm=False");
 					// 5. 不用匹配固件
 					parameters.Add("MatchFirmware=False");
 					// 6. 不用匹配硬件
@@ -198,7 +198,7 @@ namespace App.Updater
 						if (!Directory.Exists(FilePath.Boot_A)) Directory.CreateDirectory(FilePath.Boot_A);
 						if (!Directory.Exists(FilePath.Boot_B)) Directory.CreateDirectory(FilePath.Boot_B);
 
-						string projectPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+						string projectPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 
 						// 复制Bootloader，Registy，Ime ==> 根据ATC路径复制
 						DirectoryEx.Copy($@"{projectPath}\Bootloader", FilePath.Root);
@@ -233,7 +233,7 @@ namespace App.Updater
 				// 读取Update.ini
 				string servicePath = iProfile.GetValueFrom(arg, "ServicePath");
 
-				if (string.IsNullOrEmpty(servicePath)) servicePath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+				if (string.IsNullOrEmpty(servicePath)) servicePath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 
 				if (File.Exists(string.Format(@"{0}\Update.ini", servicePath)))
 				{
@@ -271,7 +271,7 @@ namespace App.Updater
 					// 先复制一次
 					File.Move(startupFilePath, tempFilePath);
 
-					string projectPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+					string projectPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 					File.Copy($@"{projectPath}\Bootloader\boot.data", startupFilePath, true);
 
 					startupFile = BootDll.GetStartupFileName();
@@ -328,7 +328,7 @@ namespace App.Updater
             string startupFilePath = $@"{FilePath.Root}\boot.data";
 
             // 先复制一次
-            string projectPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+            string projectPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
             File.Copy($@"{projectPath}\Bootloader\boot.data", startupFilePath, true);
             
 		    startupFile = BootDll.GetStartupFileName();

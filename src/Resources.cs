@@ -29,10 +29,10 @@ namespace App.Updater
                 {//获取文化
                     string profilePath = string.Empty;
                     // The first existing host profile wins, in the order UTC, RTC, ATC, GTC.
-                    if (File.Exists(@"FlashDisk\GTC\userdata\Profiles\UTC.Host")) profilePath = @"FlashDisk\GTC\userdata\Profiles\UTC.Host";
-                    else if (File.Exists(@"FlashDisk\GTC\userdata\Profiles\RTC.Host")) profilePath = @"FlashDisk\GTC\userdata\Profiles\RTC.Host";
-                    else if (File.Exists(@"FlashDisk\GTC\userdata\Profiles\ATC.Host")) profilePath = @"FlashDisk\GTC\userdata\Profiles\ATC.Host";
-                    else if (File.Exists(@"FlashDisk\GTC\userdata\Profiles\GTC.Host")) profilePath = @"FlashDisk\GTC\userdata\Profiles\GTC.Host";
+                    if (File.Exists(@"\FlashDisk\GTC\userdata\Profiles\UTC.Host")) profilePath = @"\FlashDisk\GTC\userdata\Profiles\UTC.Host";
+                    else if (File.Exists(@"\FlashDisk\GTC\userdata\Profiles\RTC.Host")) profilePath = @"\FlashDisk\GTC\userdata\Profiles\RTC.Host";
+                    else if (File.Exists(@"\FlashDisk\GTC\userdata\Profiles\ATC.Host")) profilePath = @"\FlashDisk\GTC\userdata\Profiles\ATC.Host";
+                    else if (File.Exists(@"\FlashDisk\GTC\userdata\Profiles\GTC.Host")) profilePath = @"\FlashDisk\GTC\userdata\Profiles\GTC.Host";
                     iProfile hostProfile = new iProfile(profilePath);
                     // Missing language falls back to "en-US".
                     string language = hostProfile.GetValue("General", "CurrentLanguage", "en-US");

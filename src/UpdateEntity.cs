@@ -230,7 +230,7 @@ namespace App.Updater
 
             System.Threading.Thread.Sleep(2000);
             if (info.Options.LinkStart)
-                System.Diagnostics.Process.Start(@"FlashDisk\GTC\registry\App.InitialRegistry.exe", "InitialRegistry=True;Reboot=True;");
+                System.Diagnostics.Process.Start(@"\FlashDisk\GTC\registry\App.InitialRegistry.exe", "InitialRegistry=True;Reboot=True;");
             else
                 PlatformHelper.ReBoot();
         }
