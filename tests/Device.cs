@@ -71,9 +71,18 @@ namespace App.Updater.Tests
         }
 
         /// <summary>
-        /// Runs Main with args; each dialog it opens is recorded as "type:text" and answered.
+        /// Runs Main with args, answering its dialogs.
         /// </summary>
         public static List<string> Run(Action<Form> answer, params string[] args)
+        {
+            return Answer(answer, () => typeof(UpdateInfo).Assembly.GetType("App.Updater.Program")
+                .GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { args }));
+        }
+
+        /// <summary>
+        /// Runs the action; each dialog it opens is recorded as "type:text" and answered.
+        /// </summary>
+        public static List<string> Answer(Action<Form> answer, Action action)
         {
             List<string> seen = new List<string>();
             HashSet<Form> answered = new HashSet<Form>();
@@ -90,8 +99,7 @@ namespace App.Updater.Tests
             timer.Start();
             try
             {
-                typeof(UpdateInfo).Assembly.GetType("App.Updater.Program")
-                    .GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { args });
+                action();
             }
             catch (TargetInvocationException ex)
             {

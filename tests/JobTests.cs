@@ -39,6 +39,8 @@ namespace App.Updater.Tests
         public void OldLayoutIsMovedIntoTheNewOneBeforeTheUpdate()
         {
             Registry.LocalMachine.OpenSubKey("init", true).SetValue("Launch40", @"\FlashDisk\ATC\ATC.exe");
+            // The old layout has no boot.data: the migration brings the updater's Bootloader folder.
+            File.Delete(Gtc + "/boot.data");
             Directory.CreateDirectory("/FlashDisk/ATC/Profiles");
             File.WriteAllText("/FlashDisk/ATC/Profiles/Old.ini", "[General]");
             Directory.CreateDirectory("/FlashDisk/ATC/Log");
