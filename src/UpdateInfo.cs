@@ -20,14 +20,18 @@ namespace App.Updater
             if (string.IsNullOrEmpty(ServicePath)) ServicePath = Utility.StartupPath;
             UpdateType = iProfile.GetValueFrom(arg, "UpdateType");
 
-            // Update.ini (JSON) first, then the arguments that name an option override it.
+            // Update.ini (JSON) first, as Program reads it, then the arguments that name an option.
             Options = new UpdateOptions();
             string optionsFile = string.Format(@"{0}\Update.ini", ServicePath);
-            if (File.Exists(optionsFile))
+            try
             {
-                using (FileStream stream = new FileStream(optionsFile, FileMode.Open))
-                    Options = XmasCE.JSON.Converter.Deserialize<UpdateOptions>(stream, "_");
+                if (File.Exists(optionsFile))
+                {
+                    using (FileStream stream = new FileStream(optionsFile, FileMode.Open))
+                        Options = XmasCE.JSON.Converter.Deserialize<UpdateOptions>(stream, "_");
+                }
             }
+            catch (Exception) { }
             foreach (string name in new string[] { "ShowResult", "NeedConfirm", "MatchFirmware", "MatchHardware", "IsToolingUpdate" })
             {
                 string value = iProfile.GetValueFrom(arg, name);

@@ -118,6 +118,15 @@ namespace App.Updater.Tests
         }
 
         /// <summary>
+        /// Chooses the first entry of a list screen, and answers OK.
+        /// </summary>
+        public static void OkFirst(Form form)
+        {
+            foreach (ListBox list in form.Controls.OfType<ListBox>()) list.SelectedIndex = 0;
+            Ok(form);
+        }
+
+        /// <summary>
         /// The texts of the form's table, heads first, row by row.
         /// </summary>
         public static string[] Cells(Form form)

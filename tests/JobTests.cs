@@ -58,11 +58,7 @@ namespace App.Updater.Tests
         {
             Zip(Pack(Firmware("Controller/c.bin", "CTRL V1.0", "CTRL V0.5")), "<ZIP_PASSWORD>");
 
-            var seen = Run(form =>
-            {
-                if (form is PackSelectForm) form.Controls.OfType<ListBox>().Single().SelectedIndex = 0;
-                Ok(form);
-            });
+            var seen = Run(OkFirst);
 
             Assert.Equal(new[] { "RecoveryTipForm:RecoveryTipForm", "PackSelectForm:PackSelectForm" }, seen);
             Assert.True(File.Exists(Gtc + "/boot_b/ATC.exe"));

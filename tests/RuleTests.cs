@@ -130,11 +130,7 @@ namespace App.Updater.Tests
             Assert.Equal(new[] { "RecoveryTipForm:RecoveryTipForm", "MessageBoxForm:Recovery" }, Run(Ok));
 
             Zip(Pack(), "another password");
-            var seen = Run(form =>
-            {
-                if (form is PackSelectForm) form.Controls.OfType<ListBox>().Single().SelectedIndex = 0;
-                Ok(form);
-            });
+            var seen = Run(OkFirst);
             Assert.Equal("MessageBoxForm:Recovery", seen.Last());
             Assert.Empty(Directory.GetFiles(Gtc + "/boot_b"));
         }
