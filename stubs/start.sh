@@ -3,6 +3,6 @@
 # when it is missing and builds the updater when it is not built.
 here=$(cd "$(dirname "$0")/.." && pwd)
 exe=$here/bin/Debug/net48/App.Updater.exe
-[ -f /FlashDisk/GTC/boot.dll ] || bash "$here/stubs/device-image.sh"
+[ -d /FlashDisk/GTC ] || bash "$here/stubs/device-image.sh"
 [ -f "$exe" ] || dotnet build "$here/App.Updater.csproj" > /dev/null
 MONO_IOMAP=all exec mono "$exe" "$@"
