@@ -160,6 +160,8 @@ namespace App.Updater
 
 				string launchValue = (string)launch40RK.GetValue("Launch40");
 
+				arg = args[0];
+
 				try
 				{
 					if (launchValue.Contains("Bootloader.exe"))
@@ -210,8 +212,6 @@ namespace App.Updater
 						DirectoryEx.Copy($@"{FilePathHelper.OldATC}\Profiles", FilePath.Profiles);
 						DirectoryEx.Copy($@"{FilePathHelper.OldATC}\UpdateLog", FilePath.UpdateLog);
 					}
-
-					arg = args[0];
 				}
 				catch (Exception ex)
 				{

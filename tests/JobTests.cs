@@ -51,6 +51,17 @@ namespace App.Updater.Tests
             Assert.True(File.Exists(Profiles + "/Old.ini"));
             Assert.True(File.Exists(Gtc + "/userdata/Log/old.log"));
             Assert.True(File.Exists(Gtc + "/boot_b/ATC.exe"));
+
+            // A folder that cannot be copied: the user goes on, and the update keeps its arguments.
+            Lay();
+            Registry.LocalMachine.OpenSubKey("init", true).SetValue("Launch40", @"\FlashDisk\ATC\ATC.exe");
+            Directory.CreateDirectory("/FlashDisk/ATC/Log");
+            File.WriteAllText(Gtc + "/userdata/Log", "not a folder");
+
+            var seen = Run(form => form.DialogResult = form.Text == "Question" ? DialogResult.Yes : DialogResult.OK, "ServicePath=" + Pack() + Quiet);
+
+            Assert.Equal(new[] { "MessageBoxForm:A/B Transfer", "MessageBoxForm:Question" }, seen);
+            Assert.True(File.Exists(Gtc + "/boot_b/ATC.exe"));
         }
 
         [Fact]
