@@ -32,23 +32,24 @@ namespace App.Updater
 					Log.WriteLine("Program", "Update Language...");
 					Splash.Entity.ShowMessage(Resources.GetString("Update_Language"));
 
-					RegistryKey langRegKey = Registry.CurrentUser.OpenSubKey("MUI", true);
-
-					int origLang = (int)langRegKey.GetValue("CurLang");
-					int lang = new CultureInfo(language).LCID;
-					if (origLang != lang)
+					using (RegistryKey langRegKey = Registry.CurrentUser.OpenSubKey("MUI", true))
 					{
-						if (CultureInfoHelper.IsSupport(lang))
+						int origLang = (int)langRegKey.GetValue("CurLang");
+						int lang = new CultureInfo(language).LCID;
+						if (origLang != lang)
 						{
-							// 写入注册表
-							langRegKey.SetValue("CurLang", lang);
-							Registry.CurrentUser.Flush();
-							// 确保注册表写入
-							Thread.Sleep(500);
-						}
-						else
-						{
-							Log.WriteLine("Program", "CultureInfo Not Support Language!");
+							if (CultureInfoHelper.IsSupport(lang))
+							{
+								// 写入注册表
+								langRegKey.SetValue("CurLang", lang);
+								Registry.CurrentUser.Flush();
+								// 确保注册表写入
+								Thread.Sleep(500);
+							}
+							else
+							{
+								Log.WriteLine("Program", "CultureInfo Not Support Language!");
+							}
 						}
 					}
 

@@ -159,6 +159,7 @@ namespace App.Updater
 				}
 
 				string launchValue = (string)launch40RK.GetValue("Launch40");
+				launch40RK.Close();
 
 				arg = args[0];
 

@@ -222,6 +222,7 @@ namespace App.Updater
             RegistryKey localMachine = Registry.LocalMachine;
             RegistryKey localKeyI = localMachine.OpenSubKey("init\\BootVars", true);
             localKeyI.SetValue("reboot_by_update", 1, RegistryValueKind.DWord);
+            localKeyI.Close();
 
             if (info.AppUpdateResult == UpdateResult.Success)
                 BootDll.SetCurrentSlot(BootDll.GetBackupSlotIndex());
