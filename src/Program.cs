@@ -238,12 +238,14 @@ namespace App.Updater
 
 				if (File.Exists(string.Format(@"{0}\Update.ini", servicePath)))
 				{
-					FileStream psStream = new FileStream(string.Format(@"{0}\Update.ini", servicePath), FileMode.Open);
-					updateOptions = XmasCE.JSON.Converter.Deserialize<UpdateOptions>(psStream, "_");
-					psStream.Close();
+					using (FileStream psStream = new FileStream(string.Format(@"{0}\Update.ini", servicePath), FileMode.Open))
+						updateOptions = XmasCE.JSON.Converter.Deserialize<UpdateOptions>(psStream, "_");
 				}
 	        }
-	        catch (Exception ex) { }
+	        catch (Exception ex)
+	        {
+				IMessageBox.Show(ex.Message, "Update.ini", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+	        }
 
 			if (!string.IsNullOrEmpty(iProfile.GetValueFrom(arg, "IsToolingUpdate")))
 			{
