@@ -102,8 +102,8 @@ namespace App.Updater
                     {
                         Directory.CreateDirectory(newTargetFileInfo.DirectoryName);
                     }
-                    FileInfo fileInfo = new FileInfo(soureFileName);
-                    if ((fileInfo.Attributes & FileAttributes.ReadOnly) == FileAttributes.ReadOnly)
+                    FileInfo fileInfo = new FileInfo(targetFileName);
+                    if (fileInfo.Exists && (fileInfo.Attributes & FileAttributes.ReadOnly) == FileAttributes.ReadOnly)
                         fileInfo.Attributes &= ~FileAttributes.ReadOnly;
                     // An existing target is overwritten. Failures are logged rather than thrown,
                     // so the remaining options still run.

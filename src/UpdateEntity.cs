@@ -289,7 +289,7 @@ namespace App.Updater
                 return null;
             }
             //將通配符型樣轉換成正則表示式型樣
-            searchPattern = searchPattern.Replace("*", @"\S*");
+            string regexPattern = "^" + Regex.Escape(searchPattern).Replace(@"\*", ".*") + "$";
             foreach (FileSystemInfo fileSysInfo in fileSysInfos)
             {
                 if (fileSysInfo is DirectoryInfo)
@@ -299,7 +299,7 @@ namespace App.Updater
                 }
                 else if (fileSysInfo is FileInfo)
                 {
-                    Match match = Regex.Match(fileSysInfo.Name, searchPattern, RegexOptions.IgnoreCase);
+                    Match match = Regex.Match(fileSysInfo.Name, regexPattern, RegexOptions.IgnoreCase);
                     if (match.Success)
                     {
                         fileInfos.Add((FileInfo)fileSysInfo);
@@ -442,7 +442,10 @@ namespace App.Updater
                 }
                 Log.WriteLine("Program", "Factory Reset!");
             }
-            catch { }
+            catch (Exception ex)
+            {
+                Log.WriteLine("Program", "Factory Reset Exception:" + ex.Message);
+            }
         }
         public static UpdateResult UpdateController(string fullFileNameFirmwareController)
         {

@@ -120,12 +120,12 @@ namespace App.Updater
 
         public override int GetHashCode()
         {
-            return Text.GetHashCode();
+            return Category.GetHashCode();
         }
 
         public override bool Equals(object obj)
         {
-            return base.Equals(obj);
+            return this == obj as iVersion;
         }
 
         public iVersion Clone()
