@@ -102,9 +102,8 @@ namespace App.Updater
                     {
                         Directory.CreateDirectory(newTargetFileInfo.DirectoryName);
                     }
-                    FileInfo fileInfo = new FileInfo(targetFileName);
-                    if (fileInfo.Exists && (fileInfo.Attributes & FileAttributes.ReadOnly) == FileAttributes.ReadOnly)
-                        fileInfo.Attributes &= ~FileAttributes.ReadOnly;
+                    if (newTargetFileInfo.Exists && (newTargetFileInfo.Attributes & FileAttributes.ReadOnly) == FileAttributes.ReadOnly)
+                        newTargetFileInfo.Attributes &= ~FileAttributes.ReadOnly;
                     // An existing target is overwritten. Failures are logged rather than thrown,
                     // so the remaining options still run.
                     File.Copy(soureFileName, targetFileName, true);
