@@ -63,11 +63,11 @@ namespace App.Updater
         {
             // Every public method reloads boot.data before querying, so each call reflects the
             // file as it is at that moment.
-            int i = BootDll._LoadBootData(FilePathHelper.Boot_Data);
+            BootDll._LoadBootData(FilePathHelper.Boot_Data);
             // Slot names are read into a 16-character buffer.
             int length = 16;
             StringBuilder name = new StringBuilder(length);
-            int t = BootDll._GetSlotName(index, name, length);
+            BootDll._GetSlotName(index, name, length);
             return name.ToString();
         }
         /// <summary>
@@ -76,7 +76,7 @@ namespace App.Updater
         /// <returns></returns>
         public static uint GetCurrentSlotIndex()
         {
-            int intRe = BootDll._LoadBootData(FilePathHelper.Boot_Data);
+            BootDll._LoadBootData(FilePathHelper.Boot_Data);
             return BootDll._GetCurrentSlot();
         }
         /// <summary>
@@ -85,7 +85,7 @@ namespace App.Updater
         /// <returns></returns>
         public static uint GetBackupSlotIndex()
         {
-            int intRe = BootDll._LoadBootData(FilePathHelper.Boot_Data);
+            BootDll._LoadBootData(FilePathHelper.Boot_Data);
             return BootDll._GetBackupSlot();
         }
         /// <summary>
@@ -94,7 +94,7 @@ namespace App.Updater
         /// <param name="index">槽位索引</param>
         public static bool SetCurrentSlot(uint index)
         {
-            int intRe = BootDll._LoadBootData(FilePathHelper.Boot_Data);
+            BootDll._LoadBootData(FilePathHelper.Boot_Data);
             
             // A native return of 0 counts as success. Any other value gives false.
             return BootDll._SetActiveBootSlot(index) == 0;
@@ -105,7 +105,7 @@ namespace App.Updater
         /// <returns></returns>
         public static string GetStartupFileName()
         {
-            int intRe = BootDll._LoadBootData(FilePathHelper.Boot_Data);
+            BootDll._LoadBootData(FilePathHelper.Boot_Data);
             // The startup file name is read into a 10-character buffer.
             StringBuilder startUpFileName = new StringBuilder(10);
             BootDll._GetStartupFileName(startUpFileName, 10);
