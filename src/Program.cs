@@ -130,7 +130,7 @@ namespace App.Updater
 					// 7. 升级模式为"USB"
 					parameters.Add("UpdateType=USB");
 
-					arg = string.Format("{0}", string.Join(";", parameters.ToArray()));
+					arg = string.Join(";", parameters.ToArray());
 				}
 				else
 				{

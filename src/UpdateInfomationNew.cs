@@ -25,8 +25,8 @@ namespace App.Updater
             this.table.ColumnHeadHeight = 55;
             this.table.ColumnHeadAlwaysVisible = false;
             this.table.AddColumn("", 110);
-            this.table.AddColumn(string.Format("{0}", Resources.GetString("UpateVersion_Instrument")), 210);
-            this.table.AddColumn(string.Format("{0}", Resources.GetString("Upate_Pacakge")), 210);
+            this.table.AddColumn(Resources.GetString("UpateVersion_Instrument"), 210);
+            this.table.AddColumn(Resources.GetString("Upate_Pacakge"), 210);
             this.table.AddRow(100,
                 Resources.GetString("AppUpdate_App"),
                 ServiceVersionInfo.LocalAppVersion,
@@ -65,8 +65,8 @@ namespace App.Updater
             this.table.ColumnHeadHeight = 55;
             this.table.ColumnHeadAlwaysVisible = false;
             this.table.AddColumn("", 110);
-            this.table.AddColumn(string.Format("{0}", Resources.GetString("UpateVersion_Instrument")), 210);
-            this.table.AddColumn(string.Format("{0}", Resources.GetString("Upate_Result")), 210);
+            this.table.AddColumn(Resources.GetString("UpateVersion_Instrument"), 210);
+            this.table.AddColumn(Resources.GetString("Upate_Result"), 210);
             // The app row has no device message of its own, so it gets a new ErrorMessage instead
             // of Controller.Message or Electricity.Message.
             this.table.AddRow(100,
