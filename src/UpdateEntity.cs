@@ -10,7 +10,6 @@ using XmasCE.IO.Profile;
 using XmasCE.OS;
 using XmasCE.OS.Platform;
 using System.Windows.Forms;
-using App.Updater;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 

@@ -3,7 +3,6 @@ using System.IO;
 
 using GTC;
 using XmasCE.OS;
-using App.Updater;
 
 
 namespace App.Updater
