@@ -16,7 +16,7 @@ namespace App.Updater
 			ServiceVersionInfo versionInfo = new ServiceVersionInfo();
 			versionInfo.ServicePath = servicePath;
 
-			bool isUpdateCheck = matchFirmware ? true : matchHardware;
+			bool isUpdateCheck = matchFirmware || matchHardware;
 
 			if (!matchHardware && matchFirmware) matchHardware = true;
 
