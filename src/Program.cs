@@ -262,7 +262,6 @@ namespace App.Updater
 
 				string startupFile = BootDll.GetStartupFileName();
 				bool isCode = false;
-				string startupFilePath = $@"{FilePath.Root}\boot.data";
 				string tempFilePath = $@"{FilePath.Root}\boot2.data";
 
 				if (startupFile.ToUpper() == "GTC.EXE")
@@ -272,10 +271,10 @@ namespace App.Updater
 					if (File.Exists(tempFilePath)) File.Delete(tempFilePath);
 
 					// 先复制一次
-					File.Move(startupFilePath, tempFilePath);
+					File.Move(FilePathHelper.Boot_Data, tempFilePath);
 
 					string projectPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-					File.Copy($@"{projectPath}\Bootloader\boot.data", startupFilePath, true);
+					File.Copy($@"{projectPath}\Bootloader\boot.data", FilePathHelper.Boot_Data, true);
 
 					startupFile = BootDll.GetStartupFileName();
 				}
@@ -297,7 +296,7 @@ namespace App.Updater
 				    {
 				        if (isCode)
 				        {
-				            File.Copy(tempFilePath, startupFilePath, true);
+				            File.Copy(tempFilePath, FilePathHelper.Boot_Data, true);
 				            File.Delete(tempFilePath);
 				        }
 				        
@@ -309,7 +308,7 @@ namespace App.Updater
 
 				if (isCode)
 				{
-					File.Delete($@"{FilePath.Root}\boot2.data");
+					File.Delete(tempFilePath);
 				}
 
 				if (updateInfo.VersionInfo.IsControllerUpdate) updateInfo.FullFileNameFirmwareController = updateInfo.VersionInfo.ControllerFilePath;
@@ -328,11 +327,10 @@ namespace App.Updater
 		{
             // 复制boot
             string startupFile = BootDll.GetStartupFileName();
-            string startupFilePath = $@"{FilePath.Root}\boot.data";
 
             // 先复制一次
             string projectPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-            File.Copy($@"{projectPath}\Bootloader\boot.data", startupFilePath, true);
+            File.Copy($@"{projectPath}\Bootloader\boot.data", FilePathHelper.Boot_Data, true);
             
 		    startupFile = BootDll.GetStartupFileName();
 
