@@ -69,7 +69,7 @@ namespace App.Updater
 				// 查找路径下的文件
 				DirectoryInfo packDirectory = new DirectoryInfo(string.Format(@"{0}\UpdatePackages", Utility.StartupPath));
 				FileSystemInfo[] packInfos = packDirectory.GetFileSystemInfos();
-				string partFileName = string.Empty;
+				string packFileName = string.Empty;
 
 				if (packInfos.Length > 0)
 				{
@@ -78,7 +78,7 @@ namespace App.Updater
 					if (packSelectForm.ShowDialog() == DialogResult.OK)
 					{
 						// 拿到文件名
-						partFileName = packSelectForm.SelectedItem;
+						packFileName = packSelectForm.SelectedItem;
 
                         packSelectForm.Dispose();
 					}
@@ -107,7 +107,7 @@ namespace App.Updater
 
 				// 查找到文件，解压
 				ZipHelper zipHelper = new ZipHelper();
-				bool ret = zipHelper.Extract(partFileName, "<ZIP_PASSWORD>", serviceDirName);
+				bool ret = zipHelper.Extract(packFileName, "<ZIP_PASSWORD>", serviceDirName);
 
 				Splash.Entity.ShowMessage(string.Empty);
 
@@ -261,12 +261,12 @@ namespace App.Updater
 				// 要在BOOT基础上覆盖BOOT + ReplaceBoot，然后获取的路径要在BOOT上获取，根据ReplaceBoot获取BOOT，还要复制回来
 
 				string startupFile = BootDll.GetStartupFileName();
-				bool isCode = false;
+				bool isBootDataReplaced = false;
 				string tempFilePath = $@"{FilePath.Root}\boot2.data";
 
 				if (startupFile.ToUpper() == "GTC.EXE")
 				{
-					isCode = true;
+					isBootDataReplaced = true;
 
 					if (File.Exists(tempFilePath)) File.Delete(tempFilePath);
 
@@ -294,7 +294,7 @@ namespace App.Updater
 
 				    if (updateInfomation.ShowDialog() != DialogResult.OK)
 				    {
-				        if (isCode)
+				        if (isBootDataReplaced)
 				        {
 				            File.Copy(tempFilePath, FilePathHelper.Boot_Data, true);
 				            File.Delete(tempFilePath);
@@ -306,7 +306,7 @@ namespace App.Updater
                     updateInfomation.Dispose();
 		        }
 
-				if (isCode)
+				if (isBootDataReplaced)
 				{
 					File.Delete(tempFilePath);
 				}
