@@ -173,18 +173,18 @@ namespace App.Updater
                         continue;
                     }
 
-                    iProfile val = new iProfile(option.Path);
+                    iProfile profile = new iProfile(option.Path);
 
                     if (!option.OverWrite)
                     {
                         // 設定內容不覆蓋原始內容
-                        if (!string.IsNullOrEmpty(val.GetValue(option.Section, option.Key)))
+                        if (!string.IsNullOrEmpty(profile.GetValue(option.Section, option.Key)))
                         {
                             continue;
                         }
                     }
 
-                    val.SetValue(option.Section, option.Key, option.Value);
+                    profile.SetValue(option.Section, option.Key, option.Value);
                 }
             }
             catch (Exception ex)
@@ -210,18 +210,17 @@ namespace App.Updater
             //是否顯示升級結果
             if (updateInfo.Options.ShowResult)
             {
-                UpdateInfomationNew w = new UpdateInfomationNew(updateInfo);
-                w.TopMost = true;
-                w.ShowDialog();
-                w.Dispose();
+                UpdateInfomationNew resultForm = new UpdateInfomationNew(updateInfo);
+                resultForm.TopMost = true;
+                resultForm.ShowDialog();
+                resultForm.Dispose();
             }
         }
         public static void Reboot(UpdateInfo info)
         {
-            RegistryKey localMachine = Registry.LocalMachine;
-            RegistryKey localKeyI = localMachine.OpenSubKey("init\\BootVars", true);
-            localKeyI.SetValue("reboot_by_update", 1, RegistryValueKind.DWord);
-            localKeyI.Close();
+            RegistryKey bootVarsKey = Registry.LocalMachine.OpenSubKey("init\\BootVars", true);
+            bootVarsKey.SetValue("reboot_by_update", 1, RegistryValueKind.DWord);
+            bootVarsKey.Close();
 
             if (info.AppUpdateResult == UpdateResult.Success)
                 BootDll.SetCurrentSlot(BootDll.GetBackupSlotIndex());
