@@ -371,10 +371,10 @@ namespace App.Updater
                 }
 
                 // 恢复出厂配置
-                DeleteFile(bootA);
-                DeleteFile(bootB);
-                DeleteFile(profilePath);
-                DeleteFile(logPath);
+                ClearDirectory(bootA);
+                ClearDirectory(bootB);
+                ClearDirectory(profilePath);
+                ClearDirectory(logPath);
 
                 // 升级系统
                 Splash.Entity.ShowMessage(Resources.GetString("AppUpdater_UpdatingApplicationMessage"));
@@ -393,7 +393,7 @@ namespace App.Updater
             return result;
         }
 
-        public static void DeleteFile(string dirPath)
+        public static void ClearDirectory(string dirPath)
         {
             if (Directory.Exists(dirPath))
             {
