@@ -68,15 +68,15 @@ namespace App.Updater
         /// <summary>
         /// 拷贝文件夹
         /// </summary>
-        /// <param name="soureDir"></param>
+        /// <param name="sourceDir"></param>
         /// <param name="targetDir"></param>
-        private static void CopyDirectory(string soureDir, string targetDir)
+        private static void CopyDirectory(string sourceDir, string targetDir)
         {
             // A missing source folder is skipped without logging.
-            if (Directory.Exists(soureDir))
+            if (Directory.Exists(sourceDir))
             {
-                Log.WriteLine("Program", "Copy Directory: from" + soureDir + " to " + targetDir);
-                DirectoryEx.Copy(soureDir, targetDir);
+                Log.WriteLine("Program", "Copy Directory: from" + sourceDir + " to " + targetDir);
+                DirectoryEx.Copy(sourceDir, targetDir);
                 Log.WriteLine("Program", "Copy Directory  Commpleted.");
 
             }
@@ -85,14 +85,14 @@ namespace App.Updater
         /// <summary>
         /// 拷贝文件
         /// </summary>
-        /// <param name="soureFileName"></param>
+        /// <param name="sourceFileName"></param>
         /// <param name="targetFileName"></param>
-        private static void CopyFile(string soureFileName, string targetFileName)
+        private static void CopyFile(string sourceFileName, string targetFileName)
         {
             // A missing source file is skipped without logging.
-            if (File.Exists(soureFileName))
+            if (File.Exists(sourceFileName))
             {
-                Log.WriteLine("Program", "Copy File: from " + soureFileName + " to " + targetFileName);
+                Log.WriteLine("Program", "Copy File: from " + sourceFileName + " to " + targetFileName);
                 try
                 {
                     FileInfo newTargetFileInfo = new FileInfo(targetFileName);
@@ -106,7 +106,7 @@ namespace App.Updater
                         newTargetFileInfo.Attributes &= ~FileAttributes.ReadOnly;
                     // An existing target is overwritten. Failures are logged rather than thrown,
                     // so the remaining options still run.
-                    File.Copy(soureFileName, targetFileName, true);
+                    File.Copy(sourceFileName, targetFileName, true);
                 }
                 catch (Exception ex)
                 {
@@ -119,16 +119,16 @@ namespace App.Updater
         /// <summary>
         /// 删除文件夹
         /// </summary>
-        /// <param name="soureDir"></param>
-        private static void DeleteDirectory(string soureDir)
+        /// <param name="directory"></param>
+        private static void DeleteDirectory(string directory)
         {
             try
             {
-                if (!Directory.Exists(soureDir)) return;//文件夹不存在
-                Log.WriteLine("Program", "Copy Directory:" + soureDir);
+                if (!Directory.Exists(directory)) return;//文件夹不存在
+                Log.WriteLine("Program", "Copy Directory:" + directory);
                 // Deletes recursively, including contents. Errors are logged rather than thrown,
                 // so the other options still run.
-                Directory.Delete(soureDir, true);
+                Directory.Delete(directory, true);
             }
             catch (Exception ex)
             {
@@ -139,15 +139,15 @@ namespace App.Updater
         /// <summary>
         /// 删除文件
         /// </summary>
-        /// <param name="soureFileName"></param>
-        private static void DeleteFile(string soureFileName)
+        /// <param name="fileName"></param>
+        private static void DeleteFile(string fileName)
         {
             try
             {
-                if (!File.Exists(soureFileName)) return;//文件不存在
-                Log.WriteLine("Program", "Copy File:" + soureFileName);
+                if (!File.Exists(fileName)) return;//文件不存在
+                Log.WriteLine("Program", "Copy File:" + fileName);
                 // Errors are logged rather than thrown, so the other options still run.
-                File.Delete(soureFileName);
+                File.Delete(fileName);
             }
             catch (Exception ex)
             {
