@@ -62,12 +62,12 @@ namespace App.Updater
             // resource manager's current UI culture.
             if (!string.IsNullOrEmpty(name))
             {
-                string re = name;
+                string text;
                 if (Culture != null)
-                    re = Properties.Resources.ResourceManager.GetString(name, Culture);
+                    text = Properties.Resources.ResourceManager.GetString(name, Culture);
                 else
-                    re = Properties.Resources.ResourceManager.GetString(name);
-                return re;
+                    text = Properties.Resources.ResourceManager.GetString(name);
+                return text;
             }
             else return string.Empty;
         }
