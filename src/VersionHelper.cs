@@ -20,7 +20,7 @@ namespace App.Updater
 
 			if (!matchHardware && matchFirmware) matchHardware = true;
 
-			string appFolder = string.Format(@"{0}\Application", servicePath);
+			string appFolder = string.Format(@"{0}\{1}", servicePath, FilePathHelper.ServiceApp);
 
 			if (Directory.Exists(appFolder))
 			{
